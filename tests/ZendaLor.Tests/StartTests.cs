@@ -44,5 +44,56 @@ namespace ZendaLor.Tests
             Start("Running");
             Assert.Equal("80", Field<ListView>("listView1").Items[0].Text);
         }
+
+        [Theory]
+        [InlineData("True", 1, true)]
+        [InlineData("False", 0, false)]
+        public void RewritesOldStationsNameDefaultStringsAsDwords(string old, int stored, bool ticked)
+        {
+            using (RegistryKey acanet = Key("acanet"))
+                acanet.SetValue("StationsNameDefault", old);
+
+            Start("Stopped");
+
+            Assert.Equal(ticked, Field<CheckBox>("checkBox1").Checked);
+            using (RegistryKey acanet = Key("acanet"))
+            {
+                Assert.Equal(RegistryValueKind.DWord, acanet.GetValueKind("StationsNameDefault"));
+                Assert.Equal(stored, acanet.GetValue("StationsNameDefault"));
+            }
+        }
+
+        [Theory]
+        [InlineData(20480, 80)]
+        [InlineData(null, 28971)]
+        public void SwapsSpyPortOrSetsItWhenAbsent(int? old, int converted)
+        {
+            if (old != null)
+            {
+                using (RegistryKey zendalor = Key("zendalor"))
+                    zendalor.SetValue("SpyPort", old);
+            }
+
+            Start("Stopped");
+
+            using (RegistryKey zendalor = Key("zendalor"))
+                Assert.Equal(converted, zendalor.GetValue("SpyPort"));
+        }
+
+        [Fact]
+        public void WithoutTheServiceSaysSoInABoxAndOnTheStatusLine()
+        {
+            string message = null;
+            Answer("MessageBoxForm", box =>
+            {
+                message = Private<string>(box, "msgbox_text");
+                box.Close();
+            });
+
+            Start(null);
+
+            Assert.Equal("LorrolioNet service not found", message);
+            Assert.Equal("Service not found", Status("Service not found"));
+        }
     }
 }
