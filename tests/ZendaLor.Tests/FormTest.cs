@@ -18,7 +18,7 @@ namespace ZendaLor.Tests
     /// </summary>
     public abstract class FormTest : IDisposable
     {
-        static readonly string root = Path.Combine(Path.GetTempPath(), "zendalor-tests-" + Guid.NewGuid().ToString("N"));
+        protected static readonly string root = Path.Combine(Path.GetTempPath(), "zendalor-tests-" + Guid.NewGuid().ToString("N"));
         protected static readonly string services = Path.Combine(root, "services");
         protected static readonly string service = Path.Combine(services, "zendalor");
         protected Form1 form;

@@ -15,8 +15,8 @@ namespace ZendaLor.Tests
         [Fact]
         public void EmailLogMailsThePickedFileToSupport()
         {
-            string mailbox = Path.Combine(services, "..", "mailbox-" + Guid.NewGuid().ToString("N"));
-            string log = Path.GetFullPath(Path.Combine(services, "..", "station.log"));
+            string mailbox = Path.Combine(root, "mailbox-" + Guid.NewGuid().ToString("N"));
+            string log = Path.Combine(root, "station.log");
             File.WriteAllText(log, "line one of the log\n");
             // Debian's python3-aiosmtpd: a real SMTP server, storing each mail in a maildir.
             Process server = Process.Start(new ProcessStartInfo("/usr/bin/python3",
