@@ -709,9 +709,7 @@ namespace ZendaLor
           {
             Cursor.Current = Cursors.WaitCursor;
             zendalor.Start();
-            // WaitForStatus without a timeout blocks the UI thread until the service reports
-            // Running, however long that takes.
-            zendalor.WaitForStatus(ServiceControllerStatus.Running);
+            WaitForService(ServiceControllerStatus.Running);
             Cursor.Current = Cursors.Default;
           }
         }
@@ -743,7 +741,7 @@ namespace ZendaLor
           {
             Cursor.Current = Cursors.WaitCursor;
             zendalor.Stop();
-            zendalor.WaitForStatus(ServiceControllerStatus.Stopped);
+            WaitForService(ServiceControllerStatus.Stopped);
             Cursor.Current = Cursors.Default;
           }
 
@@ -756,10 +754,26 @@ namespace ZendaLor
             zendalor.ExecuteCommand(commandRefresh);
             // The service is expected to remain Running through the refresh command. This call
             // waits until it reports that state.
-            zendalor.WaitForStatus(ServiceControllerStatus.Running);
+            WaitForService(ServiceControllerStatus.Running);
             Cursor.Current = Cursors.Default;
           }
 
+        }
+
+        /// <summary>
+        /// Waits for the service to report the given state, 30 seconds at most, so that a service
+        /// that fails or stays pending does not block the UI thread. The status line then goes on
+        /// showing the state it is in.
+        /// </summary>
+        private void WaitForService(ServiceControllerStatus status)
+        {
+          try
+          {
+            zendalor.WaitForStatus(status, TimeSpan.FromSeconds(30));
+          }
+          catch (System.ServiceProcess.TimeoutException)
+          {
+          }
         }
         private void timer1_Tick(object sender, System.EventArgs e)
         {

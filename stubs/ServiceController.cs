@@ -19,6 +19,10 @@ namespace System.ServiceProcess
         Paused = 7
     }
 
+    public class TimeoutException : SystemException
+    {
+    }
+
     public class ServiceController
     {
         private readonly string file;
@@ -63,10 +67,15 @@ namespace System.ServiceProcess
             File.WriteAllText(file, ServiceControllerStatus.Stopped.ToString());
         }
 
-        public void WaitForStatus(ServiceControllerStatus desiredStatus)
+        public void WaitForStatus(ServiceControllerStatus desiredStatus, TimeSpan timeout)
         {
+            DateTime end = DateTime.UtcNow + timeout;
             while (Status != desiredStatus)
+            {
+                if (DateTime.UtcNow > end)
+                    throw new TimeoutException();
                 Thread.Sleep(100);
+            }
         }
 
         public void ExecuteCommand(int command)
