@@ -655,11 +655,11 @@ namespace ZendaLor
               if (regkey != null)
               {
                 // The old value is deleted only when the port was renamed. Otherwise SetValue
-                // overwrites the working folder under the same name. DeleteValue throws if
-                // oldvalue is no longer in the registry.
+                // overwrites the working folder under the same name. oldvalue may be gone already
+                // when the port was listed twice.
                 if (oldvalue != dlg.textPort.Text)
                 {
-                  regkey.DeleteValue(oldvalue);
+                  regkey.DeleteValue(oldvalue, false);
                 }
                 regkey.SetValue(dlg.textPort.Text, dlg.textWorkDir.Text);
               }
@@ -674,7 +674,7 @@ namespace ZendaLor
             RegistryKey regkey = null;
             regkey = Registry.LocalMachine.OpenSubKey("software\\lorrolio\\zendalor\\Ports", true);
             if (regkey != null)
-              regkey.DeleteValue(listView1.SelectedItems[0].Text);
+              regkey.DeleteValue(listView1.SelectedItems[0].Text, false);
             listView1.SelectedItems[0].Remove();
           }
         }

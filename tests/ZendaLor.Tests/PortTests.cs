@@ -104,6 +104,29 @@ namespace ZendaLor.Tests
         }
 
         [Fact]
+        public void RowsOfAPortAddedAgainCanBeRemovedAndRenamedAfterItsValueIsGone()
+        {
+            StartWithPort();
+            for (int i = 0; i < 2; i++)
+            {
+                Type("8080", "C:\\a");
+                Press("AddPort");
+            }
+
+            for (int i = 0; i < 2; i++)
+            {
+                List.Items[0].Selected = true;
+                Press("DelPort");
+            }
+            List.Items[0].Selected = true;
+            Type("8081", "C:\\a");
+            Press("EditPort");
+
+            Assert.Equal(new[] { "8081=C:\\a" }, Rows());
+            Assert.Equal(new[] { "8081=C:\\a" }, Stored());
+        }
+
+        [Fact]
         public void EditAndRemoveDoNothingWithoutASelectedRow()
         {
             StartWithPort();
