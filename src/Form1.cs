@@ -946,16 +946,20 @@ namespace ZendaLor
                 MailMessage message = new MailMessage(email, "support@vendor.example", logfile, "");
 
                 // create file attachment
-                Attachment fileAttachment1 = new Attachment(logfile, "text/plain");
-                message.Attachments.Add(fileAttachment1);
+                using (Attachment fileAttachment1 = new Attachment(logfile, "text/plain"))
+                {
+                  message.Attachments.Add(fileAttachment1);
 
-                // create smtpclient
-                SmtpClient smtpclient = new SmtpClient(smtpserver);
-                // The mail server sees the logged-on Windows user's credentials.
-                smtpclient.Credentials = CredentialCache.DefaultNetworkCredentials;
+                  // create smtpclient
+                  using (SmtpClient smtpclient = new SmtpClient(smtpserver))
+                  {
+                    // The mail server sees the logged-on Windows user's credentials.
+                    smtpclient.Credentials = CredentialCache.DefaultNetworkCredentials;
 
-                // send message
-                smtpclient.Send(message);
+                    // send message
+                    smtpclient.Send(message);
+                  }
+                }
 
                 MessageBox.Show("Email send");
 
