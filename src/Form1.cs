@@ -85,6 +85,7 @@ namespace ZendaLor
           {
             regkey = Registry.LocalMachine.CreateSubKey("software\\lorrolio");
           }
+          regkey.Close();
           // The parent key is opened or created first so that this subkey path exists.
           // CreateSubKey returns a writable key, and OpenSubKey is passed true for the same
           // reason.
@@ -127,7 +128,7 @@ namespace ZendaLor
             stationsName = regkey.GetValue("StationsName", "");
 
             this.textBox1.Text = stationsName.ToString();
-
+            regkey.Close();
           }
 
 
@@ -138,6 +139,7 @@ namespace ZendaLor
           {
             regkey = Registry.LocalMachine.CreateSubKey("software\\lorrolio");
           }
+          regkey.Close();
           regkey = Registry.LocalMachine.OpenSubKey("software\\lorrolio\\zendalor");
           if (regkey == null)
           {
@@ -631,6 +633,7 @@ namespace ZendaLor
             if (regkey != null)
             {
               regkey.SetValue(dlg.textPort.Text, dlg.textWorkDir.Text);
+              regkey.Close();
             }
           }
         }
@@ -662,6 +665,7 @@ namespace ZendaLor
                   regkey.DeleteValue(oldvalue, false);
                 }
                 regkey.SetValue(dlg.textPort.Text, dlg.textWorkDir.Text);
+                regkey.Close();
               }
             }
           }
@@ -674,7 +678,10 @@ namespace ZendaLor
             RegistryKey regkey = null;
             regkey = Registry.LocalMachine.OpenSubKey("software\\lorrolio\\zendalor\\Ports", true);
             if (regkey != null)
+            {
               regkey.DeleteValue(listView1.SelectedItems[0].Text, false);
+              regkey.Close();
+            }
             listView1.SelectedItems[0].Remove();
           }
         }
@@ -896,6 +903,7 @@ namespace ZendaLor
           if (regkey != null)
           {
             regkey.SetValue("Language", strLang);
+            regkey.Close();
           }
         }
 
@@ -1034,6 +1042,7 @@ namespace ZendaLor
           {
             regkey = Registry.LocalMachine.CreateSubKey("software\\lorrolio");
           }
+          regkey.Close();
           regkey = Registry.LocalMachine.OpenSubKey("software\\lorrolio\\acanet",true);
           if (regkey == null)
           {
@@ -1045,6 +1054,7 @@ namespace ZendaLor
             // This is written on every keystroke, so the registry always holds the current box
             // text, including an empty one.
             regkey.SetValue("StationsName", textBox1.Text);
+            regkey.Close();
           }
 
         }
