@@ -760,7 +760,7 @@ namespace ZendaLor
             Cursor.Current = Cursors.WaitCursor;
             zendalor.ExecuteCommand(commandRefresh);
             // The service is expected to remain Running through the refresh command. This call
-            // waits until it reports that state.
+            // waits until it reports that state, 30 seconds at most.
             WaitForService(ServiceControllerStatus.Running);
             Cursor.Current = Cursors.Default;
           }
