@@ -37,7 +37,7 @@ namespace ZendaLor
         /// Required designer variable.
         /// </summary>
         private System.ComponentModel.IContainer components;
-        private System.Windows.Forms.Button applybutton;
+        private System.Windows.Forms.Button hidebutton;
         private System.ServiceProcess.ServiceController zendalor;
 
         private System.Windows.Forms.Button StartService;
@@ -306,7 +306,7 @@ namespace ZendaLor
         {
           this.components = new System.ComponentModel.Container();
           System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Form1));
-          this.applybutton = new System.Windows.Forms.Button();
+          this.hidebutton = new System.Windows.Forms.Button();
           this.StartService = new System.Windows.Forms.Button();
           this.StopService = new System.Windows.Forms.Button();
           this.AddPort = new System.Windows.Forms.Button();
@@ -336,14 +336,14 @@ namespace ZendaLor
           this.contextMenuStrip1.SuspendLayout();
           this.SuspendLayout();
           // 
-          // applybutton
+          // hidebutton
           // 
-          this.applybutton.Location = new System.Drawing.Point(265, 334);
-          this.applybutton.Name = "applybutton";
-          this.applybutton.Size = new System.Drawing.Size(110, 24);
-          this.applybutton.TabIndex = 0;
-          this.applybutton.Text = "Hide";
-          this.applybutton.Click += new System.EventHandler(this.applybutton_Click);
+          this.hidebutton.Location = new System.Drawing.Point(265, 334);
+          this.hidebutton.Name = "hidebutton";
+          this.hidebutton.Size = new System.Drawing.Size(110, 24);
+          this.hidebutton.TabIndex = 0;
+          this.hidebutton.Text = "Hide";
+          this.hidebutton.Click += new System.EventHandler(this.hidebutton_Click);
           // 
           // StartService
           // 
@@ -585,7 +585,7 @@ namespace ZendaLor
           this.Controls.Add(this.label1);
           this.Controls.Add(this.RefreshService);
           this.Controls.Add(this.DelPort);
-          this.Controls.Add(this.applybutton);
+          this.Controls.Add(this.hidebutton);
           this.Controls.Add(this.EditPort);
           this.Controls.Add(this.AddPort);
           this.Controls.Add(this.StartService);
@@ -613,7 +613,7 @@ namespace ZendaLor
             Application.Run(new Form1());
         }
 
-        private void applybutton_Click(object sender, System.EventArgs e)
+        private void hidebutton_Click(object sender, System.EventArgs e)
         {
           this.Hide();
         }
@@ -922,7 +922,7 @@ namespace ZendaLor
           this.StartService.Text = rm.GetString("T1077", culture);
           this.StopService.Text = rm.GetString("T1078", culture);
           this.RefreshService.Text = rm.GetString("T1079", culture);
-          this.applybutton.Text = rm.GetString("T1080", culture);
+          this.hidebutton.Text = rm.GetString("T1080", culture);
           this.label2.Text = rm.GetString("T1086", culture);
         }
 

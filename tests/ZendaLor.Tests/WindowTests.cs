@@ -17,7 +17,7 @@ namespace ZendaLor.Tests
             Open();
             Assert.True(form.Visible);
             Assert.Equal("Kassa 7", Field<TextBox>("textBox1").Text);
-            Press("applybutton");
+            Press("hidebutton");
             Assert.False(form.Visible);
             Field<ToolStripMenuItem>("settingsToolStripMenuItem").PerformClick();
             Assert.True(form.Visible);
