@@ -71,7 +71,7 @@ namespace ZendaLor
           this.culture = CultureInfo.CurrentCulture;
           this.strLang = "nl-NL";
 
-          int newvalue = 0;
+          int languageIndex = 0;
 
           //
           // Required for Windows Form Designer support
@@ -154,24 +154,24 @@ namespace ZendaLor
             switch (strLang)
             {
               case "nl-NL":
-                newvalue = 0;
+                languageIndex = 0;
                 break;
               case "en-US":
-                newvalue = 1;
+                languageIndex = 1;
                 break;
               case "de-DE":
-                newvalue = 2;
+                languageIndex = 2;
                 break;
               case "fr-FR":
-                newvalue = 3;
+                languageIndex = 3;
                 break;
               case "es-ES":
-                newvalue = 4;
+                languageIndex = 4;
                 break;
             }
           }
           // An unrecognised Language string is still passed here and can throw
-          // CultureNotFoundException. newvalue keeps 0 in that case.
+          // CultureNotFoundException. languageIndex keeps 0 in that case.
           this.culture = CultureInfo.CreateSpecificCulture(strLang);
           this.rm = new ResourceManager("AlbeLix.LangResource", typeof(Form1).Assembly);
 
@@ -197,9 +197,9 @@ namespace ZendaLor
             MessageBox.Show("LorrolioNet service not found");
           }
 
-          // value2 stays null when PoortVersie is missing. Both the Ports loop and the marker
+          // portVersion stays null when PoortVersie is missing. Both the Ports loop and the marker
           // write below test it.
-          Object value2 = null;
+          Object portVersion = null;
           RegistryKey regkey2 = Registry.LocalMachine.OpenSubKey("software\\lorrolio\\zendalor", true);
           if (regkey2 == null)
           {
@@ -210,8 +210,8 @@ namespace ZendaLor
             // A missing PoortVersie marks the older layout, where SpyPort and the port value names
             // are stored in the other byte order. They are converted once below, and then
             // PoortVersie is set to 2 so that later starts skip the conversion.
-            value2 = regkey2.GetValue("PoortVersie");
-            if (value2 == null)
+            portVersion = regkey2.GetValue("PoortVersie");
+            if (portVersion == null)
             {
               Object spyvalue = regkey2.GetValue("SpyPort");
               //retrieve old value and convert it
@@ -242,7 +242,7 @@ namespace ZendaLor
             {
 
 
-              if (value2 == null)
+              if (portVersion == null)
               {
                 // old version
                 // convert the ports
@@ -264,10 +264,10 @@ namespace ZendaLor
           if (regkey2 != null)
           {
             // change ini to new value
-            if (value2 == null)
+            if (portVersion == null)
             {
-              // This is written only after the Ports loop, because the loop relies on value2 still
-              // being null to decide whether to convert.
+              // This is written only after the Ports loop, because the loop relies on portVersion
+              // still being null to decide whether to convert.
               regkey2.SetValue("PoortVersie", 2);
             }
             regkey2.Close();
@@ -276,7 +276,7 @@ namespace ZendaLor
           // handler resets culture and strLang from the index and writes Language back, so a
           // stored language outside the five known names ends up replaced by nl-NL. rm must
           // already exist here because the handler calls ResetLanguage.
-          comboBox1.SelectedIndex = newvalue;
+          comboBox1.SelectedIndex = languageIndex;
           ResetLanguage();
           timer1.Enabled = true;
           this.Hide();
