@@ -1076,7 +1076,7 @@ namespace ZendaLor
           if (regkey != null)
           {
             // Stored as DWORD 1/0, the form the constructor reads back with an (int) cast.
-            regkey.SetValue("StationsNameDefault", checkBox1.Checked == true ? 1 : 0);
+            regkey.SetValue("StationsNameDefault", checkBox1.Checked ? 1 : 0);
           }
         }
 
